@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Play picks one random clip. Update sets doneplaying once that clip has started and then stopped.
@@ -24,6 +23,11 @@ public class AudioDoorCreak : MonoBehaviour
             {
                 this.GetComponent<AudioSource>().Play();
                 startedplaying = true;
+            }
+            else
+            {
+                // Muted, no clip plays, so doneplaying is set at once for anything waiting on it.
+                doneplaying = true;
             }
         }
         else

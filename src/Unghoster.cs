@@ -84,7 +84,7 @@ public class Unghoster : MonoBehaviour {
     }
 	public void Activate(){ //activate the spooker
         myAudio.clip = start; //save our start audio
-        myAudio.Play(); //play it
+        if (!Mute.sfxmuted) { myAudio.Play(); } //play it, mute if mute
         myRig = GetComponent<Rigidbody>(); //find physics
         myColl = GetComponent<MeshCollider>(); //find collider
 		// Speed is throwForce regardless of how far the throw was aimed; the direction comes from
