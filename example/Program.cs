@@ -24,6 +24,19 @@ public static class Game
     {
         string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0 || w[0].StartsWith("#")) return true;
+        try
+        {
+            Do(w);
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        {
+            Console.WriteLine("a value is missing or wrong: " + line.Trim());
+        }
+        return !Application.quitRequested;
+    }
+
+    static void Do(string[] w)
+    {
         Func<int, string> name = last => string.Join(" ", w.Skip(1).Take(w.Length - 1 - last));
         switch (w[0])
         {
@@ -43,7 +56,6 @@ public static class Game
                 break;
             default: Console.WriteLine("unknown command: " + w[0]); break;
         }
-        return !Application.quitRequested;
     }
 
     static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
@@ -76,8 +88,10 @@ public static class Game
         {
             FieldInfo f = script.GetType().GetField(field);
             if (f == null) continue;
-            f.SetValue(script, f.FieldType == typeof(bool) ? bool.Parse(value) : f.FieldType == typeof(int) ? int.Parse(value)
-                             : f.FieldType == typeof(float) ? Number(value) : (object)value);
+            object parsed = f.FieldType == typeof(bool) ? bool.Parse(value) : f.FieldType == typeof(int) ? int.Parse(value)
+                          : f.FieldType == typeof(float) ? Number(value) : f.FieldType == typeof(string) ? value : null;
+            if (parsed == null) Console.WriteLine("cannot set " + field + ": not a number, bool or text");
+            else f.SetValue(script, parsed);
         }
     }
 

@@ -112,6 +112,7 @@ public class ItemsTests : GameTest
     public void SwitchShotsSelectOneMoverAndSwapItWithTheNext()
     {
         Play();
+        Color normal = Colour("GrowMovement");
         SelectSwitch();
         Animation dispenser = Get<Animation>("Switch(Clone)");
         Type("press Throw", "wait 2");
@@ -134,8 +135,8 @@ public class ItemsTests : GameTest
         Assert.Equal(speed, onGrow.speed);
         Assert.Equal(3, onGrow.distance);
         Assert.Equal(0.02f, Get<GrowMovement>("HorizontalMovement").speed);
-        Assert.Equal(Color.white, Colour("HorizontalMovement"));
-        Assert.Equal(Color.white, Colour("GrowMovement"));
+        Assert.Equal(normal, Colour("HorizontalMovement"));
+        Assert.Equal(normal, Colour("GrowMovement"));
         Assert.Contains((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), a => a.name == "GhostSwitchSound" && a.clip.name.StartsWith("switched") && a.isPlaying);
 
         Type("wait 1");
@@ -156,13 +157,14 @@ public class ItemsTests : GameTest
     public void SwitchWaitsForItsCooldownAndASecondHitOnTheSameMoverUnselectsIt()
     {
         Play();
+        Color normal = Colour("HorizontalMovement");
         SelectSwitch();
         Type("press Throw", "wait 40", "press Throw", "wait 20");
         Assert.Single((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), a => a.name == "GhostSwitchSound");
         Assert.Equal(Color.red, Colour("HorizontalMovement"));
 
         Type("wait 60", "press Throw", "wait 30");
-        Assert.Equal(Color.white, Colour("HorizontalMovement"));
+        Assert.Equal(normal, Colour("HorizontalMovement"));
         Assert.Single(GameObject.Find("HorizontalMovement").GetComponents<ObjectMovement>());
     }
 
@@ -170,6 +172,7 @@ public class ItemsTests : GameTest
     public void SwitchingBackToTheSpookerRemovesPezInFlightAndTheSelectedColour()
     {
         Play();
+        Color normal = Colour("HorizontalMovement");
         SelectSwitch();
         Type("press Throw", "wait 30");
         Assert.Equal(Color.red, Colour("HorizontalMovement"));
@@ -177,6 +180,6 @@ public class ItemsTests : GameTest
         Transform pez = GameObject.Find("Pez(Clone)").transform;
         Type("axis Item Select 1", "wait 1", "axis Item Select 0");
         Assert.True(pez == null);
-        Assert.Equal(Color.white, Colour("HorizontalMovement"));
+        Assert.Equal(normal, Colour("HorizontalMovement"));
     }
 }

@@ -10,8 +10,8 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime { get { return 0.02f; } }
-        public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
+        internal static float time { get; set; }
+        internal static int frameCount { get; set; }
     }
 
     public enum KeyCode { Semicolon }
@@ -28,12 +28,12 @@ namespace UnityEngine
         public static bool GetButtonDown(string name) { int f; return downFrame.TryGetValue(name, out f) && f == Time.frameCount; }
         public static bool GetKeyDown(KeyCode key) { return GetButtonDown(key.ToString()); }
 
-        public static void SetAxis(string name, float value) { axes[name] = value; }
-        public static void Hold(string name) { if (!downFrame.ContainsKey(name)) downFrame[name] = Time.frameCount + 1; }
-        public static void Release(string name) { downFrame.Remove(name); releaseFrame.Remove(name); }
+        internal static void SetAxis(string name, float value) { axes[name] = value; }
+        internal static void Hold(string name) { if (!downFrame.ContainsKey(name)) downFrame[name] = Time.frameCount + 1; }
+        internal static void Release(string name) { downFrame.Remove(name); releaseFrame.Remove(name); }
 
         // Held for the next frame only.
-        public static void Press(string name)
+        internal static void Press(string name)
         {
             Release(name);
             Hold(name);
@@ -71,7 +71,7 @@ namespace UnityEngine
         internal readonly int level;
         public float progress { get; internal set; }
         public bool allowSceneActivation = true;
-        public bool isDone { get; internal set; }
+        internal bool isDone { get; set; }
 
         internal AsyncOperation(int level) { this.level = level; }
     }
@@ -80,7 +80,7 @@ namespace UnityEngine
     {
         public static bool isEditor { get { return false; } }
         public static int loadedLevel { get; internal set; }
-        public static bool quitRequested { get; private set; }
+        internal static bool quitRequested { get; private set; }
 
         public static void Quit() { quitRequested = true; }
 

@@ -10,7 +10,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public static class Engine
+    internal static class Engine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
@@ -21,7 +21,7 @@ namespace UnityEngine
         static double clock;
 
         // Clears everything and has the builder make the given scene; the builder makes each scene loaded later too.
-        public static void Start(int level, Action<int> builder)
+        internal static void Start(int level, Action<int> builder)
         {
             objects.Clear();
             destroyQueue.Clear();
@@ -40,7 +40,7 @@ namespace UnityEngine
         }
 
         // A prefab is kept out of the running scene: it gets no messages, contacts or finds.
-        public static void MakePrefab(GameObject go)
+        internal static void MakePrefab(GameObject go)
         {
             objects.Remove(go);
             go.prefab = true;
@@ -51,7 +51,7 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Scripts() { return Components().OfType<MonoBehaviour>().Where(b => b.enabled).ToList(); }
 
         // One frame of 0.02 s of game time, scaled by Time.timeScale.
-        public static void Frame()
+        internal static void Frame()
         {
             Time.frameCount++;
             Time.deltaTime = 0.02f * Time.timeScale;

@@ -10,17 +10,17 @@ namespace UnityEngine
     {
         public float length { get; private set; }
 
-        public AudioClip(string name, float length) { this.name = name; this.length = length; }
+        internal AudioClip(string name, float length) { this.name = name; this.length = length; }
     }
 
     public class Sprite : Object
     {
-        public Sprite(string name) { this.name = name; }
+        internal Sprite(string name) { this.name = name; }
     }
 
     public class Material : Object
     {
-        public Material(string name) { this.name = name; }
+        internal Material(string name) { this.name = name; }
     }
 
     // Plays for the clip's length of game time, or for ever with loop.

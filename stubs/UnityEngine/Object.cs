@@ -103,7 +103,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         public string tag = "Untagged";
-        public int layer;
+        internal int layer;
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool keptOnLoad, prefab;
         public Transform transform { get; private set; }
@@ -203,7 +203,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute { }
 
-    public class Coroutine
+    internal class Coroutine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
