@@ -10,7 +10,7 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime { get { return 0.02f; } }
-        internal static float time { get; set; }
+        internal static float time { get { return (float)Engine.clock; } }
         internal static int frameCount { get; set; }
     }
 

@@ -18,7 +18,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static Action<int> buildScene;
-        static double clock;
+        internal static double clock;
 
         // Clears everything and has the builder make the given scene; the builder makes each scene loaded later too.
         internal static void Start(int level, Action<int> builder)
@@ -32,7 +32,6 @@ namespace UnityEngine
             Time.timeScale = 1;
             Time.frameCount = 0;
             clock = 0;
-            Time.time = 0;
             Cursor.visible = true;
             Application.Reset(level);
             buildScene = builder;
@@ -56,7 +55,6 @@ namespace UnityEngine
             Time.frameCount++;
             Time.deltaTime = 0.02f * Time.timeScale;
             clock += Time.deltaTime;
-            Time.time = (float)clock;
             foreach (AsyncOperation load in loads.ToList())
             {
                 if (load.allowSceneActivation && load.progress >= 0.9f) Load(load);

@@ -142,6 +142,7 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             List<Collider> colliders = Colliders().ToList();
+            Dictionary<Collider, Rigidbody> attached = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
             foreach (Rigidbody body in Engine.Components().OfType<Rigidbody>().ToList())
             {
                 if (body.isKinematic) continue;
@@ -151,7 +152,7 @@ namespace UnityEngine
                 foreach (Collider own in colliders.Where(c => c.gameObject == body.gameObject && !c.isTrigger))
                     foreach (Collider other in colliders)
                     {
-                        if (other.isTrigger || other.gameObject == body.gameObject || other.attachedRigidbody == body) continue;
+                        if (other.isTrigger || other.gameObject == body.gameObject || attached[other] == body) continue;
                         Vector3 o = Overlap(own, other);
                         if (o.x <= Touch || o.y <= Touch || o.z <= Touch) continue;
                         // Pushed out along the axis of least overlap, and stopped on it.
@@ -169,7 +170,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = attached[a], rb = attached[b];
                     if (a.gameObject == b.gameObject || (ra == null && rb == null) || ra == rb) continue;
                     Vector3 o = Overlap(a, b);
                     if (o.x < -Touch || o.y < -Touch || o.z < -Touch) continue;
