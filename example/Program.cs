@@ -67,10 +67,11 @@ public static class Game
         return go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>();
     }
 
-    // As a UI button does during a frame: calls the public method on each of the object's scripts that
-    // has it, and what it destroyed is gone at the frame's end.
+    // As a UI button does during a frame: once the scene's scripts have started, calls the public method
+    // on each of the object's scripts that has it, and what it destroyed is gone at the frame's end.
     static void Click(string objectName, string method)
     {
+        Engine.StartScripts();
         foreach (MonoBehaviour script in Scripts(objectName))
         {
             MethodInfo m = script.GetType().GetMethod(method, Type.EmptyTypes);

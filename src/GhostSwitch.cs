@@ -169,7 +169,7 @@ public class GhostSwitch : MonoBehaviour {
             myAnim.Play("Take 001");
         }
         open = true;
-        GameObject projectile = Instantiate(pez, transform.position + transform.up / 3, Quaternion.LookRotation(Target() - transform.position + transform.up / 3)) as GameObject;
+        GameObject projectile = Instantiate(pez, transform.position + transform.up / 3, Quaternion.LookRotation(Target() - (transform.position + transform.up / 3))) as GameObject;
         Pez script = projectile.GetComponent<Pez>();
         script.dispencer = this;
         // The projectile carries the current first target so it can choose the double-hit sound.

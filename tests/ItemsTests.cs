@@ -153,6 +153,17 @@ public class ItemsTests : GameTest
         Assert.InRange(At("HorizontalMovement").z, grower - 0.05f, grower + 0.05f);
     }
 
+    // Tilted up, the camera looks at the mover just below its top: the Pez must fly at that point, not above it.
+    [Fact]
+    public void SwitchShotFliesToThePointTheCameraLooksAt()
+    {
+        Play();
+        Type("axis Camera Y 0.3", "wait 4", "axis Camera Y 0");
+        SelectSwitch();
+        Type("press Throw", "wait 22");
+        Assert.Equal(Color.red, Colour("HorizontalMovement"));
+    }
+
     [Fact]
     public void SwitchWaitsForItsCooldownAndASecondHitOnTheSameMoverUnselectsIt()
     {

@@ -57,6 +57,13 @@ public class LevelTests : GameTest
         Assert.False(Game.Run("click End Quit"));
     }
 
+    // A button is pressed after the scene's scripts have started, even as the very first command.
+    [Fact]
+    public void ButtonClickedBeforeTheFirstFrameLoadsItsLevel()
+    {
+        Assert.Contains("frame 10 level 2", Type("click End Nextlevel", "wait 10"));
+    }
+
     [Fact]
     public void MusicPlaysItsClipsInTurnMutedOrNotAndCarriesOnAcrossALoad()
     {

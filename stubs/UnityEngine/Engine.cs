@@ -117,7 +117,7 @@ namespace UnityEngine
             go.transform.SetLocalParent(null);
         }
 
-        static void StartScripts()
+        internal static void StartScripts()
         {
             for (List<MonoBehaviour> fresh; (fresh = Scripts().Where(b => !b.started).ToList()).Count > 0;)
                 foreach (MonoBehaviour b in fresh)
