@@ -60,10 +60,16 @@ public static class Game
 
     static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
 
-    static IEnumerable<MonoBehaviour> Scripts(string objectName)
+    static GameObject Find(string objectName)
     {
         GameObject go = GameObject.Find(objectName);
         if (go == null) Console.WriteLine("no object " + objectName);
+        return go;
+    }
+
+    static IEnumerable<MonoBehaviour> Scripts(string objectName)
+    {
+        GameObject go = Find(objectName);
         return go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>();
     }
 
@@ -98,12 +104,8 @@ public static class Game
 
     static void Show(string objectName)
     {
-        GameObject go = GameObject.Find(objectName);
-        if (go == null)
-        {
-            Console.WriteLine("no object " + objectName);
-            return;
-        }
+        GameObject go = Find(objectName);
+        if (go == null) return;
         Console.WriteLine(go.name + " position " + go.transform.position + " rotation " + go.transform.rotation.eulerAngles + " scale " + go.transform.localScale);
         foreach (Component c in go.components.Where(c => !(c is Transform)))
         {
