@@ -34,6 +34,10 @@ public class EyeTracker : MonoBehaviour {
             }
 
         }
+        else
+        {
+            playerHit = false;
+        }
 
         targetRotation = playerHit ? Quaternion.LookRotation((player.transform.position - transform.position).normalized) : Quaternion.Euler(30, 0, 0);
 

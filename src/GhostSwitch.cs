@@ -191,6 +191,7 @@ public class GhostSwitch : MonoBehaviour {
             // Mute is checked when the sound is played. The object and clip are still created.
             if (!Mute.sfxmuted)
                 audioobject.GetComponent<AudioSource>().Play();
+            Destroy(audioobject, audioobject.GetComponent<AudioSource>().clip.length);
 
         }
         else {

@@ -37,7 +37,7 @@ public class GrowMovement : ObjectMovement
             speed *= -1;
         }
 
-        transform.localScale += transform.up * speed;
+        transform.localScale += Vector3.up * speed;
         // Half of each growth step goes into position, keeping the opposite end in place.
         transform.localPosition += transform.up * speed / 2;
     }

@@ -37,8 +37,9 @@ public class HorizontalMovement : ObjectMovement
             myTrig.center *= -1;
             targetPos = targetPos == bound1 ? bound2 : bound1;
             // Removes sideways drift. For moveDirection (0,0,1) the rotated vector is (1,0,0), so
-            // only x is reset to startPos.x.
-            transform.position += Vector3.Scale(startPos - transform.position, Quaternion.Euler(0,90,0) * moveDirection);
+            // only x is reset to startPos.x; for (1,0,0) it is (0,0,-1), whose sign is dropped.
+            Vector3 side = Quaternion.Euler(0,90,0) * moveDirection;
+            transform.position += Vector3.Scale(startPos - transform.position, new Vector3(Mathf.Abs(side.x), Mathf.Abs(side.y), Mathf.Abs(side.z)));
         }
         else {
             myRig.velocity = moveDirection * speed;

@@ -92,6 +92,7 @@ public class Pez : MonoBehaviour {
             audioobject.GetComponent<AudioSource>().spatialBlend = 1f;
             if (!Mute.sfxmuted)
                 audioobject.GetComponent<AudioSource>().Play();
+            Destroy(audioobject, audioobject.GetComponent<AudioSource>().clip.length);
         }
         else
         {

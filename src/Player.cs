@@ -258,6 +258,7 @@ public class Player : MonoBehaviour
             playerExtraSound.AddComponent<AudioSource>().clip = _clips[Random.Range(0, _clips.Length)]; //instantiate our audiosource with the clip in our array->assign the right audio
             playerExtraSound.GetComponent<AudioSource>().volume = _volume; //set our volume to our float given
             if (!Mute.sfxmuted) { playerExtraSound.GetComponent<AudioSource>().Play(); } //play our sound
+            Destroy(playerExtraSound, playerExtraSound.GetComponent<AudioSource>().clip.length); //remove the sound object once its clip is over
         }
         else
         {

@@ -26,7 +26,7 @@ public class SmasherObject : MonoBehaviour {
                 // Moving by half of the scale change keeps one end of the object fixed while the
                 // scale changes along its up axis.
                 transform.position += transform.up * speedUp / 2;//move our hammer up
-                transform.localScale += transform.up * -speedUp;//shrink it back along its up axis
+                transform.localScale += Vector3.up * -speedUp;//shrink it back along its up axis
                 // Stops once the scale is within 0.1 of the starting size, then waits timer
                 // seconds before going down again.
                 if (Vector3.Distance(transform.localScale, startSize) <= 0.1) { //if our scale is roughly similar as our starting scale, stop,  update our counter for delay, allow logging of events.
@@ -39,7 +39,7 @@ public class SmasherObject : MonoBehaviour {
                 // Going down has no end check; it keeps growing until a trigger contact reverses
                 // it.
                 transform.position += transform.up * -speed / 2;
-                transform.localScale += transform.up * speed;
+                transform.localScale += Vector3.up * speed;
             }
         }
         else {
@@ -67,5 +67,6 @@ public class SmasherObject : MonoBehaviour {
         GameObject playerdeathSound = new GameObject("PlayerDiedSound"); //empty gameobject
         playerdeathSound.AddComponent<AudioSource>().clip = _clip; //add audiosource and assign clip
         if (!Mute.sfxmuted) { playerdeathSound.GetComponent<AudioSource>().Play(); } //only execute audio if sfx is not muted
+        Destroy(playerdeathSound, _clip.length); //remove the sound object once its clip is over
     }
 }

@@ -38,6 +38,7 @@ public class Unghoster : MonoBehaviour {
             if (timer <= 0f) { 
 				interacted.UnUnGhost(); //if reached timer, un-ghost our objects
                 Destroy(transform.parent.gameObject);  //remove our object -> multiple function calls -> gamebreaking sometimes.
+                active = false; //the object goes at the end of the frame: no further physics step un-ghosts again
 			}
 			timer -= Time.fixedDeltaTime; //decrease our timer
 		}
@@ -105,6 +106,7 @@ public class Unghoster : MonoBehaviour {
             GameObject powerdown = new GameObject("PowerDownSound"); //instantiate an empty gameobject with just an audiosource and a clip
             powerdown.AddComponent<AudioSource>().clip = _clips[Random.Range(0, _clips.Length)]; //play a random clip from our spooker array ->
             if (!Mute.sfxmuted) { powerdown.GetComponent<AudioSource>().Play(); } //mute if mute
+            Destroy(powerdown, powerdown.GetComponent<AudioSource>().clip.length); //remove it once its clip is over
         }
         else {
             Debug.Log("Please assign an audio clip to the spooker/unghoster prefab/script");

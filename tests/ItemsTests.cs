@@ -170,11 +170,11 @@ public class ItemsTests : GameTest
         Play();
         Color normal = Colour("HorizontalMovement");
         SelectSwitch();
-        Type("press Throw", "wait 40", "press Throw", "wait 20");
-        Assert.Single((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), a => a.name == "GhostSwitchSound");
+        Type("press Throw", "wait 40", "press Throw", "wait 2");
+        Assert.Null(GameObject.Find("Pez(Clone)"));
         Assert.Equal(Color.red, Colour("HorizontalMovement"));
 
-        Type("wait 60", "press Throw", "wait 30");
+        Type("wait 78", "press Throw", "wait 30");
         Assert.Equal(normal, Colour("HorizontalMovement"));
         Assert.Single(GameObject.Find("HorizontalMovement").GetComponents<ObjectMovement>());
     }

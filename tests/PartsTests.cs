@@ -44,6 +44,11 @@ public class PartsTests : GameTest
         Type("axis Horizontal 1", "wait 20", "axis Horizontal 0", "wait 30");
         Assert.True(Vector3.Distance(At("Barrier Top"), At("Barrier Trigger") + new Vector3(0, 10, 0)) < 0.01f);
         Assert.True(Vector3.Distance(At("Barrier Bottom"), At("Barrier Trigger") - new Vector3(0, 6, 0)) < 0.01f);
+
+        // Out of its range the eye lets the player go and turns back to its rest.
+        Type("axis Vertical 1", "wait 90", "axis Vertical 0", "wait 60");
+        Assert.False(eye.playerHit);
+        Assert.True(Quaternion.Angle(eye.transform.rotation, Quaternion.Euler(30, 0, 0)) < 1);
     }
 
     [Fact]
@@ -160,6 +165,31 @@ public class PartsTests : GameTest
         Assert.InRange(smallest, 0.4f, 0.6f);
         Assert.InRange(largest, 2.9f, 3.1f);
         Assert.Superset(new HashSet<string> { "z", "-x", "-z", "x" }, tilts);
+    }
+
+    [Fact]
+    public void MoverAlongXRemovesItsSidewaysDriftWhereItTurns()
+    {
+        HorizontalMovement mover = Get<HorizontalMovement>("HorizontalMovement");
+        mover.moveDirection = new Vector3(1, 0, 0);
+        Play();
+        mover.transform.position += new Vector3(0, 0, 0.05f);
+        Until(() => mover.transform.position.x > 2.9f, 150);
+        Type("wait 5");
+        Assert.True(mover.transform.position.x < 2.9f);
+        Assert.Equal(7, mover.transform.position.z, 2);
+    }
+
+    [Fact]
+    public void TiltedGrowerGrowsInItsOwnHeight()
+    {
+        Transform grow = Get<Transform>("GrowMovement");
+        grow.rotation = Quaternion.Euler(0, 0, 90);
+        Play();
+        float largest = 0;
+        for (int i = 0; i < 300; i++, Type("wait 1")) largest = Math.Max(largest, grow.localScale.y);
+        Assert.InRange(largest, 2.9f, 3.1f);
+        Assert.Equal(new Vector3(2, grow.localScale.y, 2), grow.localScale);
     }
 
     [Fact]

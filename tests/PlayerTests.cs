@@ -44,6 +44,10 @@ public class PlayerTests : GameTest
         Assert.Equal(1, At("Player").y, 1);
         Assert.StartsWith("land", Get<AudioSource>("Player").clip.name);
         Assert.True(Get<AudioSource>("Player").isPlaying);
+
+        // The grunts' sound objects go once their clips are over.
+        Type("wait 30");
+        Assert.Null(GameObject.Find("PlayerExtraSound"));
     }
 
     [Fact]
@@ -159,11 +163,11 @@ public class PlayerTests : GameTest
     public void MuteSilencesSoundEffectsAndMusic()
     {
         Play();
-        Type("wait 30", "set Mute MuteSoundeffects true", "wait 1", "axis Horizontal 1", "wait 10", "axis Horizontal 0", "press Jump", "wait 30");
+        Type("wait 30", "set Mute MuteSoundeffects true", "wait 1", "axis Horizontal 1", "wait 10", "axis Horizontal 0", "press Jump", "wait 5");
         Assert.False(Get<AudioSource>("Player").isPlaying);
-        AudioSource[] extra = ((AudioSource[])UnityEngine.Object.FindObjectsOfType(typeof(AudioSource))).Where(a => a.name == "PlayerExtraSound").ToArray();
-        Assert.Equal(2, extra.Length);
-        Assert.DoesNotContain(extra, a => a.isPlaying);
+        AudioSource grunt = Assert.Single((AudioSource[])UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)), a => a.name == "PlayerExtraSound");
+        Assert.StartsWith("jump grunt", grunt.clip.name);
+        Assert.False(grunt.isPlaying);
 
         Type("set Mute MuteMusic true", "wait 1");
         Assert.Equal(0, Get<AudioSource>("Music").volume);

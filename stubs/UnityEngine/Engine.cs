@@ -14,6 +14,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
+        internal static readonly List<(Object obj, double time)> delayedDestroys = new List<(Object, double)>();
         internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
@@ -25,6 +26,7 @@ namespace UnityEngine
         {
             objects.Clear();
             destroyQueue.Clear();
+            delayedDestroys.Clear();
             loads.Clear();
             coroutines.Clear();
             Physics.Reset();
@@ -78,6 +80,11 @@ namespace UnityEngine
             foreach (Animation a in Components().OfType<Animation>().Where(a => a.enabled).ToList()) a.Advance(Time.deltaTime);
             SendAll("LateUpdate");
             Input.EndFrame();
+            foreach ((Object obj, double time) due in delayedDestroys.Where(d => clock >= d.time - 1e-4).ToList())
+            {
+                delayedDestroys.Remove(due);
+                destroyQueue.Add(due.obj);
+            }
             DestroyQueued();
         }
 

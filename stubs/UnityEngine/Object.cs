@@ -33,6 +33,9 @@ namespace UnityEngine
         // Takes effect at the end of the frame.
         public static void Destroy(Object obj) { if (!ReferenceEquals(obj, null)) Engine.destroyQueue.Add(obj); }
 
+        // Takes effect at the end of the first frame once t seconds of game time have passed.
+        public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) Engine.delayedDestroys.Add((obj, Engine.clock + t)); }
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
