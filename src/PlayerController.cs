@@ -191,9 +191,9 @@ public class PlayerController : MonoBehaviour
             itemImage.sprite = ItemSprites[item]; //update the image due to the physical change
             crosshair.enabled = newitem == 1;//enable only if we have the switch, otherwise disable
             m_Holding = false; //we are not holding our items anymore
-            foreach (SkinnedMeshRenderer wash in GetComponentsInChildren<SkinnedMeshRenderer>()) //disable our player if we have the switch, keep it if we have the spooker
+            foreach (SkinnedMeshRenderer mesh in GetComponentsInChildren<SkinnedMeshRenderer>()) //disable our player if we have the switch, keep it if we have the spooker
             { //redunadant yes, yet more readable/debuggable than a couple of lines saving array size pennies
-                wash.enabled = item == 0;
+                mesh.enabled = item == 0;
             }
             // The switch uses a close, almost first-person offset and hides the player meshes; the
             // spooker uses an over-the-shoulder offset.

@@ -31,7 +31,7 @@ public class tutorial : MonoBehaviour
     /// </summary>
     public void Back()
     { //back to the first board->makes sure we can go forth and back through the boards + remember they delete eachother by being set it as the tutorial object->board1.
-        GameObject menu1 = Instantiate(tutorial1); //set our game object
-        menu1.transform.SetParent(transform.parent); //set its parent to the canvas
+        GameObject board1 = Instantiate(tutorial1); //set our game object
+        board1.transform.SetParent(transform.parent); //set its parent to the canvas
     }
 }
