@@ -20,7 +20,7 @@ public class EyeTracker : MonoBehaviour {
 
         // The angle is measured against world forward, not the eye's own facing, so the view cone
         // is fixed in world space.
-        if(direction.magnitude <= maxDistance && Quaternion.Angle(Quaternion.LookRotation(direction.normalized), Quaternion.Euler(0,0,0)) <= maxAngle){
+        if(direction.magnitude <= maxDistance && Quaternion.Angle(Quaternion.LookRotation(direction.normalized), Quaternion.identity) <= maxAngle){
             playerHit = true;
 
 

@@ -26,7 +26,7 @@ public class ObjectMovement : MonoBehaviour {
     protected int objectType;
 
     //the direction in which the object is allowed to move
-    public Vector3 moveDirection = new Vector3(0, 0, 1);
+    public Vector3 moveDirection = Vector3.forward;
 
     //setup the normal version from wich the others will inherit
     protected void Start() {
